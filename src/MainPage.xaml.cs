@@ -77,7 +77,7 @@ namespace FacebookMemoryPartIII
         {
             if (e == null)
             {
-                txtStatus.Text = "";
+                Dispatcher.BeginInvoke(() => txtStatus.Text = "");
                 Dispatcher.BeginInvoke(() => MessageBox.Show("Your status was successfully updated"));
             }
             else
@@ -90,7 +90,7 @@ namespace FacebookMemoryPartIII
         {
             if (e == null)
             {
-                txtStatus.Text = "";
+                Dispatcher.BeginInvoke(() => txtStatus.Text = "");
                 Dispatcher.BeginInvoke(() => MessageBox.Show("Message was published to stream"));
             }
             else

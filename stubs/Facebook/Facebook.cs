@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Threading.Tasks;
 using Facebook.Schema;
 using Facebook.Session;
 using Facebook.Utility;
@@ -95,7 +96,8 @@ namespace Facebook.Rest
 
         internal void Call<T>(Func<JsonObject, long, T> work, Action<T, object, FacebookException> callback, object state)
         {
-            T result;
+            T result = default(T);
+            FacebookException error = null;
             try
             {
                 long uid = Session.Uid ?? throw new FacebookException("Session key invalid or no longer valid");
@@ -106,10 +108,9 @@ namespace Facebook.Rest
             }
             catch (Exception e)
             {
-                callback(default(T), state, e as FacebookException ?? new FacebookException(e.Message, e));
-                return;
+                error = e as FacebookException ?? new FacebookException(e.Message, e);
             }
-            callback(result, state, null);
+            Task.Factory.StartNew(() => callback(result, state, error), TaskCreationOptions.LongRunning).Wait();
         }
 
         internal static JsonArray Table(JsonObject data, string name)

@@ -112,6 +112,7 @@ namespace System.Windows
 
     public class DependencyObject
     {
+        internal readonly int ThreadId = Environment.CurrentManagedThreadId;
         public Dispatcher Dispatcher => Deployment.Current.Dispatcher;
     }
 
@@ -172,7 +173,7 @@ namespace System.Windows.Controls
         public string Text
         {
             get { return Binding == null ? _text : (string)DataContext?.GetType().GetProperty(Binding).GetValue(DataContext); }
-            set { _text = value; }
+            set { _text = ThreadId == Environment.CurrentManagedThreadId ? value : throw new UnauthorizedAccessException(); }
         }
     }
 

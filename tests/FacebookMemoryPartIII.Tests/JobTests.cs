@@ -41,14 +41,14 @@ namespace FacebookMemoryPartIII.Tests
         [Fact]
         public void SetStatusStoresTheStatus()
         {
-            Assert.Contains("[MessageBox] Your status was successfully updated", Run("4", "Login\nSet Status"));
+            Assert.Contains("[MessageBox] Your status was successfully updated\n[Login]\n\n", Run("4", "Login\nSet Status"));
             Assert.Contains("[{\"uid\":4,\"message\":\"Testing setting my status", File.ReadAllText(_data));
         }
 
         [Fact]
         public void PublishToStreamStoresThePost()
         {
-            Assert.Contains("[MessageBox] Message was published to stream", Run("4", "Login\nPublish to Stream"));
+            Assert.Contains("[MessageBox] Message was published to stream\n[Login]\n\n", Run("4", "Login\nPublish to Stream"));
             Assert.Matches("\\[{\"id\":\"4_1\",\"message\":\"Testing publishing.*/cheerssmaller.jpg", File.ReadAllText(_data));
         }
 
